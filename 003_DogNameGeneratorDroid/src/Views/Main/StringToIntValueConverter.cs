@@ -1,0 +1,19 @@
+using System.Globalization;
+using Microsoft.Maui.ApplicationModel;
+using MvvmCross.Converters;
+
+namespace DogNameGenerator.Droid.Views.Main;
+
+public class StringToIntValueConverter : MvxValueConverter<string, int>
+{
+    protected override int Convert(string? value, Type? targetType, object? parameter, CultureInfo? culture)
+    {
+        if (string.IsNullOrEmpty(value))
+        {
+            return 0;
+        }
+
+        var identifier = Platform.CurrentActivity.Resources.GetIdentifier(value, "drawable", Platform.CurrentActivity.PackageName);
+        return identifier;
+    }
+}

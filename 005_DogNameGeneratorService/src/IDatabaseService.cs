@@ -1,0 +1,9 @@
+using SQLite;
+
+namespace DogNameGenerator.Service
+{
+    public interface IDatabaseService
+    {
+        SQLiteAsyncConnection Connection { get; }
+    }
+}
