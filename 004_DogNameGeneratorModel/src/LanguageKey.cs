@@ -1,0 +1,43 @@
+namespace DogNameGenerator.Model
+{
+    public enum LanguageKey
+    {
+        AddedToFavoritesSuccessfully,
+        Common_FemaleText,
+        Common_MaleText,
+        ConnectionErrorText,
+        ConnectionErrorTitle,
+        Copied,
+        EditedIndividuallySuccessfully,
+        Error,
+        Failed,
+        Favorited,
+        Favorites_CreatedDateAscending,
+        Favorites_CreatedDateDescending,
+        Favorites_SortByAZ,
+        Favorites_SortByZA,
+        Female,
+        Generator,
+        ListCopy,
+        ListFavoriteToastAdded,
+        ListFavoriteToastError,
+        ListFavoriteToastRemoved,
+        MainActivity_NavigationItem_Favorite,
+        MainActivity_NavigationItem_Settings,
+        MainActivity_Title,
+        Male,
+        MessageRunOutNames,
+        PrivacyConfirmToast,
+        Removed,
+        RemovedFromFavorites,
+        SettingsContactUs,
+        SettingsInfoAbout,
+        SettingsPrivacyPolicy,
+        SettingsVersionPopupText,
+        SettingsVersionPopupTitle,
+        SortBy,
+        SuccessfullyCopied,
+        Undo,
+        privacyPolicy
+    }
+}
