@@ -100,6 +100,11 @@ public class Setup : MvxAndroidSetup<Core.App>
         pluginManager.EnsurePluginLoaded<MvvmCross.Plugin.Color.Platforms.Android.Plugin>(true);
     }
 
+    protected override IMvxAndroidViewPresenter CreateViewPresenter()
+    {
+        return new CustomViewPresenter(AndroidViewAssemblies);
+    }
+
     private class CustomViewPresenter : MvxAndroidViewPresenter
     {
         public CustomViewPresenter(IEnumerable<Assembly> androidViewAssemblies) : base(androidViewAssemblies)

@@ -92,14 +92,14 @@ namespace DogNameGenerator.Droid.Views
             ViewModel.logger.LogTrace(TAG + ".OnCreateMenu");
             try
             {
-                if (ViewModel.SelectedGender == Gender.Boy)
+                if (ViewModel.SelectedGender == Gender.Male)
                 {
                     inflater.Inflate(Resource.Menu.menu_nav_generator, menu);
                     var icon = menu.FindItem(Resource.Id.generatorSwitchToGirl);
                     AndroidHelper.SetColorFilter(icon?.Icon, Color.LightPink);
 
                 }
-                else if (ViewModel.SelectedGender == Gender.Girl)
+                else if (ViewModel.SelectedGender == Gender.Female)
                 {
                     inflater.Inflate(Resource.Menu.menu_nav_generator_girl, menu);
                     var icon = menu.FindItem(Resource.Id.generatorSwitchToBoy);
@@ -119,11 +119,11 @@ namespace DogNameGenerator.Droid.Views
             switch (item.ItemId)
             {
                 case Resource.Id.generatorSwitchToGirl:
-                    ViewModel.SetGender(Gender.Girl);
+                    ViewModel.SetGender(Gender.Female);
                     Activity.InvalidateOptionsMenu();
                     return true;
                 case Resource.Id.generatorSwitchToBoy:
-                    ViewModel.SetGender(Gender.Boy);
+                    ViewModel.SetGender(Gender.Male);
                     Activity.InvalidateOptionsMenu();
                     return true;
             }

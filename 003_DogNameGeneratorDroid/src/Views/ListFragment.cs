@@ -79,14 +79,14 @@ namespace DogNameGenerator.Droid.Views
             ViewModel.logger.LogTrace(TAG + ".OnCreateMenu");
             try
             {
-                if (ViewModel.SelectedGender == Gender.Boy)
+                if (ViewModel.SelectedGender == Gender.Male)
                 {
                     inflater.Inflate(Resource.Menu.menu_nav_generator, menu);
                     var icon = menu.FindItem(Resource.Id.generatorSwitchToGirl);
                     AndroidHelper.SetColorFilter(icon?.Icon, Color.LightPink);
 
                 }
-                else if (ViewModel.SelectedGender == Gender.Girl)
+                else if (ViewModel.SelectedGender == Gender.Female)
                 {
                     inflater.Inflate(Resource.Menu.menu_nav_generator_girl, menu);
                     var icon = menu.FindItem(Resource.Id.generatorSwitchToBoy);
@@ -105,11 +105,11 @@ namespace DogNameGenerator.Droid.Views
             switch (item.ItemId)
             {
                 case Resource.Id.generatorSwitchToGirl:
-                    ViewModel.UpdateGender(Gender.Girl);
+                    ViewModel.UpdateGender(Gender.Female);
                     Activity.InvalidateOptionsMenu();
                     return true;
                 case Resource.Id.generatorSwitchToBoy:
-                    ViewModel.UpdateGender(Gender.Boy);
+                    ViewModel.UpdateGender(Gender.Male);
                     Activity.InvalidateOptionsMenu();
                     return true;
             }

@@ -10,10 +10,10 @@ using MvvmCross.Platforms.Android.Presenters.Attributes;
 namespace DogNameGenerator.Droid.Views;
 
 [Register("SettingsFragment")]
-[MvxTabLayoutPresentation(TabLayoutResourceId = Resource.Id.tabLayout,
+[MvxTabLayoutPresentation(TabLayoutResourceId = Resource.Id.tabs,
     ViewPagerResourceId = Resource.Id.viewpager,
     ActivityHostViewModelType = typeof(MainViewModel))]
-[MvxTabLayoutPresentation(TabLayoutResourceId = Resource.Id.tabLayout,
+[MvxTabLayoutPresentation(TabLayoutResourceId = Resource.Id.tabs,
     ViewPagerResourceId = Resource.Id.viewpager,
     FragmentHostViewType = typeof(MainActivity))]
 public class SettingsFragment : BaseFragment<SettingsViewModel>
