@@ -71,6 +71,7 @@ namespace AndroidX.AppCompat.App
     public class AppCompatActivity : AndroidX.Activity.ComponentActivity
     {
         public ActionBar SupportActionBar { get; private set; }
+        public AndroidX.Fragment.App.FragmentManager SupportFragmentManager { get; } = new();
 
         public void SetSupportActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar) => SupportActionBar = new();
     }
@@ -195,9 +196,15 @@ namespace AndroidX.RecyclerView.Widget
 
 namespace AndroidX.Fragment.App
 {
+    public class FragmentManager
+    {
+        public List<Fragment> Fragments { get; } = [];
+    }
+
     public class Fragment : Java.Lang.Object
     {
         public Android.App.Activity Activity { get; internal set; }
+        public Android.Views.View View { get; internal set; }
         public LayoutInflater LayoutInflater => new();
         public virtual bool UserVisibleHint { get; set; }
 

@@ -141,8 +141,9 @@ namespace MvvmCross.Platforms.Android.Views.Fragments
         internal void Show(Activity host)
         {
             Activity = host;
+            ((AppCompatActivity)host).SupportFragmentManager.Fragments.Add(this);
             OnCreate(null);
-            OnViewCreated(OnCreateView(host.LayoutInflater, null, null), null);
+            OnViewCreated(View = OnCreateView(host.LayoutInflater, null, null), null);
             ViewModel?.ViewCreated();
         }
     }

@@ -42,7 +42,7 @@ public class DataAccessTests
         var data = JsonConvert.DeserializeObject<DataModel>(DataLoader.GetData(language));
 
         Assert.True(data.Male.Count >= 40 && data.Female.Count >= 40);
-        Assert.Empty(data.Male.Concat(data.Female).Where(name => !Core.Helper.Alphabet.Contains(name[..1])));
+        Assert.All(data.Male.Concat(data.Female), name => Assert.Contains(name[..1], Core.Helper.Alphabet));
     }
 
     [Fact]
