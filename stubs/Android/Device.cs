@@ -35,7 +35,7 @@ namespace Android
 
         public static void Show(string line)
         {
-            line = line.ReplaceLineEndings(" ").Trim();
+            line = string.Join(" ", line.Split(['\r', '\n'], StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries));
             lock (Screen)
                 Screen.Add(line);
             Console.WriteLine(line);
