@@ -1,0 +1,92 @@
+using Android;
+using DogNameGenerator.DataAccess;
+using DogNameGenerator.Droid.Views;
+using DogNameGenerator.Model;
+using MvvmCross;
+using Newtonsoft.Json;
+using Xunit;
+using Resource = DogNameGenerator.Droid.Resource;
+
+namespace DogNameGenerator.Tests;
+
+public class GeneratorTests
+{
+    private static readonly DataModel Names = JsonConvert.DeserializeObject<DataModel>(DataLoader.GetData("en"));
+
+    [Fact]
+    public void DrawBackAndGenderSwitchShowNamesOfTheChosenGender()
+    {
+        TestApp.Start();
+        var page = TestApp.Page<GeneratorFragment>();
+        TestApp.WaitFor(() => page.ViewModel.Result != null);
+        var first = page.ViewModel.Result;
+
+        TestApp.Touch(page, Resource.Id.drawImageView);
+        Assert.Contains(page.ViewModel.Result.Name, Names.Male);
+        TestApp.Touch(page, Resource.Id.backImageView);
+        Assert.Same(first, page.ViewModel.Result);
+
+        Assert.True(TestApp.SelectMenuItem(Resource.Id.generatorSwitchToGirl));
+        Assert.Contains(page.ViewModel.Result.Name, Names.Female);
+        TestApp.Touch(page, Resource.Id.drawImageView);
+        Assert.Contains(page.ViewModel.Result.Name, Names.Female);
+        Assert.True(TestApp.SelectMenuItem(Resource.Id.generatorSwitchToBoy));
+        Assert.Contains(page.ViewModel.Result.Name, Names.Male);
+    }
+
+    [Fact]
+    public void CopyPutsTheNameOnTheClipboardOnceWithoutAnAd()
+    {
+        TestApp.Start();
+        var page = TestApp.Page<GeneratorFragment>();
+        TestApp.WaitFor(() => page.ViewModel.Result != null);
+
+        page.ViewModel.CopyCommand.Execute();
+
+        Assert.Equal(page.ViewModel.Result.Name, TestApp.Clipboard);
+        Assert.Equal(1, TestApp.Count($"toast: {TestApp.Text(LanguageKey.Copied)}"));
+    }
+
+    [Fact]
+    public async Task FavoriteToggleIsSavedAndSeenByTheOtherPages()
+    {
+        TestApp.Start();
+        var page = TestApp.Page<GeneratorFragment>();
+        var list = TestApp.Page<ListFragment>().ViewModel;
+        var favorites = TestApp.Page<FavoriteFragment>().ViewModel;
+        TestApp.WaitFor(() => page.ViewModel.Result != null && list.Results != null && favorites.Favorites != null);
+        var name = page.ViewModel.Result.Name;
+        var row = list.Results.OfType<NameListModel>().Single(r => r.Name == name);
+
+        TestApp.Touch(page, Resource.Id.favoriteImageView);
+        TestApp.WaitFor(() => page.ViewModel.FavoriteIcon == "ic_heart_2");
+        Assert.NotNull(await Mvx.IoCProvider.Resolve<IFavoriteRepository>().Get(name, Gender.Male));
+        Assert.Equal("ic_heart_2", row.FavoriteIcon);
+        Assert.Equal([name], favorites.Favorites.Select(f => f.Name));
+
+        TestApp.Touch(page, Resource.Id.favoriteImageView);
+        TestApp.WaitFor(() => page.ViewModel.FavoriteIcon == "ic_heart_1");
+        Assert.Null(await Mvx.IoCProvider.Resolve<IFavoriteRepository>().Get(name, Gender.Male));
+        Assert.Equal("ic_heart_1", row.FavoriteIcon);
+        Assert.Empty(favorites.Favorites);
+    }
+
+    [Fact]
+    public void DrawNeverShowsAFavoriteAndSaysWhenNamesRunOut()
+    {
+        TestApp.Start();
+        var page = TestApp.Page<GeneratorFragment>();
+        TestApp.WaitFor(() => page.ViewModel.Result != null);
+
+        foreach (var _ in Names.Male)
+        {
+            Assert.Equal("ic_heart_1", page.ViewModel.FavoriteIcon);
+            TestApp.Touch(page, Resource.Id.favoriteImageView);
+            TestApp.WaitFor(() => page.ViewModel.FavoriteIcon == "ic_heart_2");
+            TestApp.Touch(page, Resource.Id.drawImageView);
+        }
+
+        Assert.Null(page.ViewModel.Result);
+        Assert.Equal($"toast: {TestApp.Text(LanguageKey.MessageRunOutNames)}", Device.Screen.Last());
+    }
+}
