@@ -89,4 +89,32 @@ public class GeneratorTests
         Assert.Null(page.ViewModel.Result);
         Assert.Equal($"toast: {TestApp.Text(LanguageKey.MessageRunOutNames)}", Device.Screen.Last());
     }
+
+    [Fact]
+    public void RemovingAndRestoringAFavoriteReachesAllThreePages()
+    {
+        TestApp.Start();
+        var page = TestApp.Page<GeneratorFragment>();
+        var list = TestApp.Page<ListFragment>().ViewModel;
+        var favorites = TestApp.Page<FavoriteFragment>().ViewModel;
+        TestApp.WaitFor(() => page.ViewModel.Result != null && list.Results != null && favorites.Favorites != null);
+        Assert.True(TestApp.SelectMenuItem(Resource.Id.generatorSwitchToGirl));
+        var name = page.ViewModel.Result.Name;
+        TestApp.Touch(page, Resource.Id.favoriteImageView);
+        TestApp.WaitFor(() => page.ViewModel.FavoriteIcon == "ic_heart_2");
+
+        list.UpdateGender(Gender.Female);
+        var row = list.Results.OfType<NameListModel>().Single(r => r.Name == name);
+        Assert.Equal("ic_heart_2", row.FavoriteIcon);
+
+        favorites.Favorites.Single().DeleteCommand.Execute();
+        TestApp.WaitFor(() => Device.LastSnackbar != null);
+        Assert.Equal("ic_heart_1", page.ViewModel.FavoriteIcon);
+        Assert.Equal("ic_heart_1", row.FavoriteIcon);
+
+        Device.LastSnackbar.PressAction();
+        TestApp.WaitFor(() => favorites.Favorites.Count == 1);
+        Assert.Equal("ic_heart_2", page.ViewModel.FavoriteIcon);
+        Assert.Equal("ic_heart_2", row.FavoriteIcon);
+    }
 }

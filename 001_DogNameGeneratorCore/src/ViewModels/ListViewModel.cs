@@ -99,28 +99,22 @@ namespace DogNameGenerator.Core.ViewModels
                 logger.LogTrace($"{TAG}.AddFavoriteMessage");
                 favorites.Add(message.Entity);
                 var item = Results.FirstOrDefault(x => x.Name == message.Entity.Name && x.Gender == message.Entity.Gender) as NameListModel;
-                if(item != null)
-                {
-                    item?.SetIsFavorite(true);
-                    item = message.Entity.Gender == Gender.Male
-                        ? maleNames.FirstOrDefault(x => x.Name == message.Entity.Name)
-                        : femaleNames.FirstOrDefault(x => x.Name == message.Entity.Name);
-                    item?.SetIsFavorite(true);
-                }
+                item?.SetIsFavorite(true);
+                item = message.Entity.Gender == Gender.Male
+                    ? maleNames.FirstOrDefault(x => x.Name == message.Entity.Name)
+                    : femaleNames.FirstOrDefault(x => x.Name == message.Entity.Name);
+                item?.SetIsFavorite(true);
             });
 
             removeFavoriteMessageToken = messenger.Subscribe<RemoveFavoriteMessage>((message) => {
                 logger.LogTrace($"{TAG}.RemoveFavoriteMessage");
                 favorites.Remove(message.Entity);
                 var item = Results.FirstOrDefault(x => x.Name == message.Entity.Name && x.Gender == message.Entity.Gender) as NameListModel;
-                if(item != null)
-                {
-                    item?.SetIsFavorite(false);
-                    item = message.Entity.Gender == Gender.Male
-                        ? maleNames.FirstOrDefault(x => x.Name == message.Entity.Name)
-                        : femaleNames.FirstOrDefault(x => x.Name == message.Entity.Name);
-                    item?.SetIsFavorite(false);
-                }
+                item?.SetIsFavorite(false);
+                item = message.Entity.Gender == Gender.Male
+                    ? maleNames.FirstOrDefault(x => x.Name == message.Entity.Name)
+                    : femaleNames.FirstOrDefault(x => x.Name == message.Entity.Name);
+                item?.SetIsFavorite(false);
             });
 
             InitData();
