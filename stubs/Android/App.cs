@@ -39,6 +39,8 @@ namespace Android.App
         internal readonly List<IActivityLifecycleCallbacks> Callbacks = [];
         internal readonly Lifecycle ProcessLifecycle = new();
         internal readonly Content.ClipboardManager Clipboard = new();
+        internal AndroidX.AppCompat.App.AlertDialog LastDialog;
+        internal Google.Android.Material.Snackbar.Snackbar LastSnackbar;
 
         public Application() => Context = this;
         public Application(IntPtr javaReference, JniHandleOwnership transfer) : this() { }

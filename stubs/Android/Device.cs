@@ -30,8 +30,8 @@ namespace Android
         public static List<Activity> Activities => App.Activities;
         public static Activity Current { get { lock (Ui) return App.Activities.LastOrDefault(); } }
         public static List<string> Screen => App.Screen;
-        public static AlertDialog LastDialog { get; internal set; }
-        public static Snackbar LastSnackbar { get; internal set; }
+        public static AlertDialog LastDialog { get => App.LastDialog; internal set => App.LastDialog = value; }
+        public static Snackbar LastSnackbar { get => App.LastSnackbar; internal set => App.LastSnackbar = value; }
 
         public static void Show(string line)
         {

@@ -61,14 +61,20 @@ public class FavoriteTests
         Assert.Null(await repository.Get("Zorro", Gender.Female));
         Assert.Equal(row.Entity.Id, (await repository.Get("Zara", Gender.Male)).Id);
 
+        favorites.AddCommand.Execute();
+        Save(favorites, "Max", Gender.Male);
+        Assert.Equal(["Max", "Zara"], Shown(favorites));
+        Assert.NotNull(await repository.Get("Zara", Gender.Male));
+        favorites.Favorites[0].DeleteCommand.Execute();
+        TestApp.WaitFor(() => TestApp.Shown($"snackbar: {TestApp.Text(LanguageKey.RemovedFromFavorites)}: Max | {TestApp.Text(LanguageKey.Undo)}"));
+
         favorites.Favorites.Single().CopyCommand.Execute();
         Assert.Equal("Zara", TestApp.Clipboard);
 
         favorites.Favorites.Single().DeleteCommand.Execute();
-        TestApp.WaitFor(() => Device.LastSnackbar != null);
+        TestApp.WaitFor(() => TestApp.Shown($"snackbar: {TestApp.Text(LanguageKey.RemovedFromFavorites)}: Zara | {TestApp.Text(LanguageKey.Undo)}"));
         Assert.Empty(favorites.Favorites);
         Assert.Null(await repository.Get("Zara", Gender.Male));
-        Assert.Equal($"snackbar: {TestApp.Text(LanguageKey.RemovedFromFavorites)}: Zara | {TestApp.Text(LanguageKey.Undo)}", Device.Screen.Last());
 
         Device.LastSnackbar.PressAction();
         TestApp.WaitFor(() => Shown(favorites).SequenceEqual(["Zara"]));

@@ -244,6 +244,7 @@ namespace DogNameGenerator.Core.ViewModels
         public IMvxCommand AddCommand => _addCommand ??= new MvxCommand(() =>
         {
             logger.LogTrace(TAG + ".AddCommand", null);
+            FavoriteItemToEdit = null;
             Name = string.Empty;
             IsAddOrEditPanelVisible = true;
         });
