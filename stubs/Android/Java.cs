@@ -20,10 +20,9 @@ namespace Java.Lang
 
     public class Exception(string message) : Throwable(message);
 
-    public class Class(Type type) : Object
+    public class Class : Object
     {
-        public Type Type { get; } = type;
-        public static Class FromType(Type type) => new(type);
+        public static Class FromType(Type type) => new();
     }
 }
 

@@ -15,7 +15,6 @@ namespace Android.Gms.Ads
 {
     public class AdError(int code, string message) : Java.Lang.Object
     {
-        public int Code { get; } = code;
         public string Message { get; } = message;
     }
 

@@ -115,8 +115,7 @@ namespace Android.Views
         public int ItemId { get; } = itemId;
         public Drawable Icon { get; } = new();
         public View ActionView { get; } = actionView;
-        public bool IsChecked { get; private set; }
-        public IMenuItem SetChecked(bool isChecked) { IsChecked = isChecked; return this; }
+        public IMenuItem SetChecked(bool isChecked) => this;
     }
 
     internal class Menu : IMenu
@@ -281,7 +280,6 @@ namespace Android.Graphics
 {
     public readonly struct Color(int argb)
     {
-        public int ToArgb() => argb;
         public static Color White => new(unchecked((int)0xFFFFFFFF));
         public static Color LightPink => new(unchecked((int)0xFFFFB6C1));
         public static Color LightBlue => new(unchecked((int)0xFFADD8E6));

@@ -47,7 +47,6 @@ namespace MvvmCross.ViewModels
     public abstract class MvxNavigationViewModel(ILoggerFactory logFactory, IMvxNavigationService navigationService) : MvxViewModel
     {
         protected IMvxNavigationService NavigationService { get; } = navigationService;
-        protected ILoggerFactory LoggerFactory { get; } = logFactory;
         protected ILogger Log { get; } = logFactory.CreateLogger("MvxNavigationViewModel");
     }
 

@@ -3,7 +3,6 @@ using DogNameGenerator.DataAccess;
 using DogNameGenerator.Droid.Views;
 using DogNameGenerator.Model;
 using MvvmCross;
-using Newtonsoft.Json;
 using Xunit;
 using Resource = DogNameGenerator.Droid.Resource;
 
@@ -11,7 +10,7 @@ namespace DogNameGenerator.Tests;
 
 public class GeneratorTests
 {
-    private static readonly DataModel Names = JsonConvert.DeserializeObject<DataModel>(DataLoader.GetData("en"));
+    private static readonly DataModel Names = TestApp.Names("en");
 
     [Fact]
     public void DrawBackAndGenderSwitchShowNamesOfTheChosenGender()

@@ -1,9 +1,7 @@
 using Android;
-using DogNameGenerator.DataAccess;
 using DogNameGenerator.Droid.Views;
 using DogNameGenerator.Model;
 using DogNameGenerator.Service;
-using Newtonsoft.Json;
 using Xunit;
 using Resource = DogNameGenerator.Droid.Resource;
 
@@ -19,7 +17,7 @@ public class LanguageTests
         TestApp.WaitFor(() => page.ViewModel.Result != null);
 
         Assert.Equal("pl", SettingsService.CountryCode);
-        Assert.Contains(page.ViewModel.Result.Name, JsonConvert.DeserializeObject<DataModel>(DataLoader.GetData("pl")).Male);
+        Assert.Contains(page.ViewModel.Result.Name, TestApp.Names("pl").Male);
         TestApp.Main.bottomNavigation.SelectedItemId = Resource.Id.action_settings;
         Assert.Equal("toolbar: Ustawienia", Device.Screen.Last());
         page.ViewModel.CopyCommand.Execute();

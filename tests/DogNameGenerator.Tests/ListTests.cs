@@ -1,10 +1,8 @@
 using Android.Views;
 using DogNameGenerator.Core;
-using DogNameGenerator.DataAccess;
 using DogNameGenerator.Droid.Views;
 using DogNameGenerator.Model;
 using Google.Android.Material.Chip;
-using Newtonsoft.Json;
 using Xunit;
 using Resource = DogNameGenerator.Droid.Resource;
 
@@ -12,7 +10,7 @@ namespace DogNameGenerator.Tests;
 
 public class ListTests
 {
-    private static readonly DataModel Names = JsonConvert.DeserializeObject<DataModel>(DataLoader.GetData("en"));
+    private static readonly DataModel Names = TestApp.Names("en");
 
     private static List<Chip> Chips(ListFragment page)
     {

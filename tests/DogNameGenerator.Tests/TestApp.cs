@@ -5,10 +5,12 @@ using Android.Views;
 using Android.Widget;
 using DogNameGenerator.Droid.Views;
 using DogNameGenerator.Model;
+using DogNameGenerator.DataAccess;
 using DogNameGenerator.Droid.Services;
 using DogNameGenerator.Example;
 using DogNameGenerator.Service;
 using Microsoft.Maui.Networking;
+using Newtonsoft.Json;
 using SQLite;
 using Xamarin.Google.UserMesssagingPlatform;
 using Xunit;
@@ -18,6 +20,8 @@ namespace DogNameGenerator.Tests;
 // Starts the app as the example does, for a new user unless told otherwise.
 public static class TestApp
 {
+    public static DataModel Names(string language) => JsonConvert.DeserializeObject<DataModel>(DataLoader.GetData(language));
+
     public static MainActivity Main => (MainActivity)Device.Current;
 
     public static void Start(bool privacyConfirmed = true, string culture = "en-US", NetworkAccess network = NetworkAccess.Internet,
