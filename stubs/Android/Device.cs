@@ -78,8 +78,6 @@ namespace Android
             }
         }
 
-        internal static string Name(int id) => Names[id];
-
         internal static int Id(string name) => (int)typeof(ResourceConstant.Id).GetField(name).GetValue(null);
 
         internal static int Identifier(string name, string type) =>
