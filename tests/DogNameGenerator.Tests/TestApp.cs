@@ -27,6 +27,7 @@ public static class TestApp
     public static void Start(bool privacyConfirmed = true, string culture = "en-US", NetworkAccess network = NetworkAccess.Internet,
         int consentStatus = ConsentInformation.ConsentStatusNotRequired)
     {
+        Directory.CreateDirectory(Phone.FilesFolder);
         var database = new DatabaseService().Connection.DatabasePath;
         SQLiteAsyncConnection.ResetPool();
         File.Delete(database);
