@@ -4,6 +4,7 @@ using Android.Content;
 using DogNameGenerator.Core.ViewModels;
 using DogNameGenerator.DataAccess;
 using DogNameGenerator.Droid.Views;
+using DogNameGenerator.Example;
 using DogNameGenerator.Model;
 using DogNameGenerator.Service;
 using Google.Android.Material.Chip;
@@ -18,6 +19,11 @@ public class FavoriteTests
     private static FavoriteViewModel StartWith(params (string Name, Gender Gender)[] names)
     {
         TestApp.Start();
+        return Open(names);
+    }
+
+    private static FavoriteViewModel Open(params (string Name, Gender Gender)[] names)
+    {
         TestApp.Main.bottomNavigation.SelectedItemId = Resource.Id.action_unisex;
         var favorites = TestApp.Page<FavoriteFragment>().ViewModel;
         TestApp.WaitFor(() => favorites.Favorites != null);
@@ -79,6 +85,21 @@ public class FavoriteTests
         Device.LastSnackbar.PressAction();
         TestApp.WaitFor(() => Shown(favorites).SequenceEqual(["Zara"]));
         Assert.NotNull(await repository.Get("Zara", Gender.Male));
+    }
+
+    [Fact]
+    public async Task AfterARestartAnEditedFavouriteCanBeDeleted()
+    {
+        StartWith(("Bruno", Gender.Male));
+        Phone.Start();
+        var favorites = Open();
+        TestApp.WaitFor(() => favorites.Favorites.Count == 1);
+
+        favorites.Favorites.Single().EditCommand.Execute();
+        Save(favorites, "Brutus", Gender.Male);
+        favorites.Favorites.Single().DeleteCommand.Execute();
+        TestApp.WaitFor(() => TestApp.Shown($"snackbar: {TestApp.Text(LanguageKey.RemovedFromFavorites)}: Brutus | {TestApp.Text(LanguageKey.Undo)}"));
+        Assert.Null(await Mvx.IoCProvider.Resolve<IFavoriteRepository>().Get("Brutus", Gender.Male));
     }
 
     [Fact]

@@ -65,7 +65,7 @@ namespace DogNameGenerator.Core.ViewModels
             removeFavoriteMessageToken = messenger.Subscribe<RemoveFavoriteMessage>((RemoveFavoriteMessage message) =>
             {
                 logger.LogTrace($"{TAG}.RemoveFavoriteMessage");
-                var model = favorites.FirstOrDefault(x => x.Name == message.Entity.Name && x.Gender == message.Entity.Gender);
+                var model = favorites.FirstOrDefault(x => x.Id == message.Entity.Id);
                 favorites.Remove(model);
 
                 if (model.Gender == Gender.Male && !maleNames.Any(x => x.Name == model.Name && x.Gender == model.Gender))
