@@ -1,6 +1,7 @@
 using Android;
 using DogNameGenerator.DataAccess;
 using DogNameGenerator.Droid.Views;
+using DogNameGenerator.Example;
 using DogNameGenerator.Model;
 using MvvmCross;
 using Xunit;
@@ -87,6 +88,33 @@ public class GeneratorTests
 
         Assert.Null(page.ViewModel.Result);
         Assert.Equal($"toast: {TestApp.Text(LanguageKey.MessageRunOutNames)}", Device.Screen.Last());
+    }
+
+    [Fact]
+    public async Task ANameFavouredAsAGirlStaysAmongTheBoysAndCanBeFavouredThere()
+    {
+        var name = Names.Male[0];
+        TestApp.Start();
+        var favorites = TestApp.Page<FavoriteFragment>().ViewModel;
+        TestApp.WaitFor(() => favorites.Favorites != null);
+        favorites.Name = name;
+        favorites.SelectedGender = favorites.Genders.Single(g => g.Value == (int)Gender.Female);
+        favorites.SaveCommand.Execute();
+        TestApp.WaitFor(() => favorites.Favorites.Count == 1);
+        Phone.Start();
+        var page = TestApp.Page<GeneratorFragment>();
+        TestApp.WaitFor(() => page.ViewModel.Result != null);
+
+        foreach (var _ in Names.Male)
+        {
+            TestApp.Touch(page, Resource.Id.favoriteImageView);
+            TestApp.WaitFor(() => page.ViewModel.FavoriteIcon == "ic_heart_2");
+            TestApp.Touch(page, Resource.Id.drawImageView);
+        }
+
+        var repository = Mvx.IoCProvider.Resolve<IFavoriteRepository>();
+        Assert.NotNull(await repository.Get(name, Gender.Male));
+        Assert.NotNull(await repository.Get(name, Gender.Female));
     }
 
     [Fact]

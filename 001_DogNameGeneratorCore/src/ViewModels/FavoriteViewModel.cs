@@ -173,9 +173,9 @@ namespace DogNameGenerator.Core.ViewModels
             switch (SettingsService.SelectedSortType)
             {
                 case SortType.AZ:
-                    Favorites = new MvxObservableCollection<FavoriteModel>(favorites.OrderBy(x => Helper.Alphabet.IndexOf(x.Name[0].ToString()))); break;
+                    Favorites = new MvxObservableCollection<FavoriteModel>(favorites.OrderBy(x => Helper.Alphabet.IndexOf(x.Name.FirstOrDefault().ToString())).ThenBy(x => x.Name)); break;
                 case SortType.ZA:
-                    Favorites = new MvxObservableCollection<FavoriteModel>(favorites.OrderByDescending(x => Helper.Alphabet.IndexOf(x.Name[0].ToString()))); break;
+                    Favorites = new MvxObservableCollection<FavoriteModel>(favorites.OrderByDescending(x => Helper.Alphabet.IndexOf(x.Name.FirstOrDefault().ToString())).ThenByDescending(x => x.Name)); break;
                 case SortType.CreatedDateAscending:
                     Favorites = new MvxObservableCollection<FavoriteModel>(favorites.OrderBy(x => x.Entity.Date)); break;
                 case SortType.CreatedDateDescending:
@@ -235,7 +235,7 @@ namespace DogNameGenerator.Core.ViewModels
         /// <summary>
         /// On cancel
         /// </summary>
-        private void OnCancel() => sortOptions = defaultSortOptions;
+        private void OnCancel() => sortOptions.ForEach(x => x.IsSelected = x.Value == (int)SettingsService.SelectedSortType);
 
         #endregion
 
@@ -312,6 +312,7 @@ namespace DogNameGenerator.Core.ViewModels
             catch (Exception ex)
             {
                 Log.LogError(ex.Message, null);
+                ShowToast(LanguageKey.Error);
             }
             finally
             {

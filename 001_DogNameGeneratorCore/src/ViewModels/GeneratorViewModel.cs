@@ -57,7 +57,7 @@ namespace DogNameGenerator.Core.ViewModels
                     femaleNames.Remove(femaleNames.FirstOrDefault(x => x.Name == model.Name && x.Gender == model.Gender));
                 }
 
-                if (Result.Name == model.Name && Result.Gender == model.Gender)
+                if (Result?.Name == model.Name && Result.Gender == model.Gender)
                 {
                     FavoriteIcon = "ic_heart_2";
                 }
@@ -77,7 +77,7 @@ namespace DogNameGenerator.Core.ViewModels
                     femaleNames.Add(new NameModel(model.Name, model.Gender));
                 }
 
-                if (Result.Name == model.Name && Result.Gender == model.Gender)
+                if (Result?.Name == model.Name && Result.Gender == model.Gender)
                 {
                     FavoriteIcon = "ic_heart_1";
                 }
@@ -103,8 +103,8 @@ namespace DogNameGenerator.Core.ViewModels
 
                 var dataModel = JsonConvert.DeserializeObject<DataModel>(DataLoader.GetData(SettingsService.CountryCode));
 
-                maleNames = dataModel.Male.Where(x => !favorites.Any(y => y.Name == x)).OrderBy(x => Guid.NewGuid()).Select(x => new NameModel(x, Gender.Male)).ToList();
-                femaleNames = dataModel.Female.Where(x => !favorites.Any(y => y.Name == x)).OrderBy(x => Guid.NewGuid()).Select(x => new NameModel(x, Gender.Female)).ToList();
+                maleNames = dataModel.Male.Where(x => !favorites.Any(y => y.Name == x && y.Gender == Gender.Male)).OrderBy(x => Guid.NewGuid()).Select(x => new NameModel(x, Gender.Male)).ToList();
+                femaleNames = dataModel.Female.Where(x => !favorites.Any(y => y.Name == x && y.Gender == Gender.Female)).OrderBy(x => Guid.NewGuid()).Select(x => new NameModel(x, Gender.Female)).ToList();
 
                 SetData();
             });
@@ -179,7 +179,7 @@ namespace DogNameGenerator.Core.ViewModels
                     }
                     break;
                 case "CopyCommand":
-                    if (helperService.CopyText(Result.Name))
+                    if (Result != null && helperService.CopyText(Result.Name))
                     {
                         ShowToast(LanguageKey.Copied);
                     }
@@ -187,7 +187,7 @@ namespace DogNameGenerator.Core.ViewModels
                 case "FavoriteCommand":
                     try
                     {
-                        var favorite = favorites.FirstOrDefault(x => x.Name == Result.Name);
+                        var favorite = favorites.FirstOrDefault(x => x.Name == Result.Name && x.Gender == Result.Gender);
                         if (favorite is not null)
                         {
                             if (await _favoriteRepository.Delete(favorite.Id).ConfigureAwait(true))
