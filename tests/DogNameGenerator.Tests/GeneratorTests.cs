@@ -32,6 +32,9 @@ public class GeneratorTests
         Assert.Contains(page.ViewModel.Result.Name, Names.Female);
         Assert.True(TestApp.SelectMenuItem(Resource.Id.generatorSwitchToBoy));
         Assert.Contains(page.ViewModel.Result.Name, Names.Male);
+
+        page.OnDestroyView();
+        Assert.False(TestApp.SelectMenuItem(Resource.Id.generatorSwitchToGirl));
     }
 
     [Fact]

@@ -67,13 +67,16 @@ public class MainScreenTests
     }
 
     [Fact]
-    public void RequiredConsentFormSetsPersonalisedAds()
+    public void ConsentFormSetsPersonalisedAdsOnlyOnceConsentIsObtained()
     {
         TestApp.Start(consentStatus: ConsentInformation.ConsentStatusRequired);
 
         Assert.True(TestApp.Shown("consent form: shown and dismissed"));
-        Assert.Equal("0", SettingsService.Npa);
+        Assert.Equal("1", SettingsService.Npa);
         Assert.True(SettingsService.IsConsentGranted);
+
+        TestApp.Start(consentStatus: ConsentInformation.ConsentStatusObtained);
+        Assert.Equal("0", SettingsService.Npa);
     }
 
     [Fact]

@@ -43,7 +43,8 @@ public class BaseAdManager : Object, Application.IActivityLifecycleCallbacks
 
     public void OnActivityDestroyed(Activity activity)
     {
-        currentActivity = null;
+        if (currentActivity == activity)
+            currentActivity = null;
     }
 
     public void OnActivityResumed(Activity activity)

@@ -97,11 +97,11 @@ namespace DogNameGenerator.Droid.Common
             var consentInformation = GetConsentInformation(_context);
             switch (consentInformation.ConsentStatus)
             {
-                case ConsentInformation.ConsentStatusRequired:
                 case ConsentInformation.ConsentStatusObtained:
                     SettingsService.Npa = "0";
                     break;
 
+                case ConsentInformation.ConsentStatusRequired:
                 default:
                     SettingsService.Npa = "1";
                     break;

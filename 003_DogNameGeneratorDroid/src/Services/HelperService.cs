@@ -104,7 +104,7 @@ namespace DogNameGenerator.Droid.Services
             }
             catch (ActivityNotFoundException ex)
             {
-                _logger.LogError(TAG, ex.Message);
+                _logger.LogError(ex, TAG);
                 Toast.MakeText(Context, Context.GetString(Resource.String.error_message_email), ToastLength.Short).Show();
             }
         }

@@ -68,6 +68,7 @@ namespace DogNameGenerator.Droid.Views
 
             ViewModel.ShowAdEvent -= ShowAdEvent_Handler;
             ViewModel.LoadAdsEvent -= LoadAdsEvent_Handler;
+            ((AndroidX.Activity.ComponentActivity)RequireActivity()).RemoveMenuProvider(this);
             base.OnDestroyView();
         }
 

@@ -55,6 +55,7 @@ public class UpdateActivity : BaseActivity<UpdateViewModel>, IOnSuccessListener,
         catch (System.Exception ex)
         {
             Log.Error(TAG, ex.Message);
+            Conitinue();
         }
     }
 
