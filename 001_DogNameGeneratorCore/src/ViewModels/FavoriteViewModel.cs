@@ -186,7 +186,7 @@ namespace DogNameGenerator.Core.ViewModels
         private void InitData()
         {
             logger.LogTrace(TAG + ".InitData", null);
-            _ = Task.Run(async () =>
+            Task.Run(async () =>
             {
                 var favorites = await _favoriteRepository.GetAll();
                 allFavorites = favorites.Select(x => new FavoriteModel(messenger, x))
@@ -194,7 +194,7 @@ namespace DogNameGenerator.Core.ViewModels
 
                 SortNames(allFavorites);
                 IsNoResults = Favorites.Count == 0;
-            });
+            }).Wait();
         }
 
         #region Selected gender
