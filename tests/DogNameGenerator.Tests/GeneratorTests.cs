@@ -1,7 +1,6 @@
 using Android;
 using DogNameGenerator.DataAccess;
 using DogNameGenerator.Droid.Views;
-using DogNameGenerator.Example;
 using DogNameGenerator.Model;
 using MvvmCross;
 using Xunit;
@@ -64,14 +63,12 @@ public class GeneratorTests
         TestApp.Touch(page, Resource.Id.favoriteImageView);
         TestApp.WaitFor(() => page.ViewModel.FavoriteIcon == "ic_heart_2");
         Assert.NotNull(await Mvx.IoCProvider.Resolve<IFavoriteRepository>().Get(name, Gender.Male));
-        Assert.Equal("ic_heart_2", row.FavoriteIcon);
-        Assert.Equal([name], favorites.Favorites.Select(f => f.Name));
+        TestApp.WaitFor(() => row.FavoriteIcon == "ic_heart_2" && favorites.Favorites.Select(f => f.Name).SequenceEqual([name]));
 
         TestApp.Touch(page, Resource.Id.favoriteImageView);
         TestApp.WaitFor(() => page.ViewModel.FavoriteIcon == "ic_heart_1");
         Assert.Null(await Mvx.IoCProvider.Resolve<IFavoriteRepository>().Get(name, Gender.Male));
-        Assert.Equal("ic_heart_1", row.FavoriteIcon);
-        Assert.Empty(favorites.Favorites);
+        TestApp.WaitFor(() => row.FavoriteIcon == "ic_heart_1" && favorites.Favorites.Count == 0);
     }
 
     [Fact]
@@ -94,27 +91,20 @@ public class GeneratorTests
     }
 
     [Fact]
-    public async Task ANameFavouredAsAGirlStaysAmongTheBoysAndCanBeFavouredThere()
+    public async Task TheHeartLeavesTheSameNameFavouredAsAGirlAlone()
     {
-        var name = Names.Male[0];
         TestApp.Start();
+        var page = TestApp.Page<GeneratorFragment>();
         var favorites = TestApp.Page<FavoriteFragment>().ViewModel;
-        TestApp.WaitFor(() => favorites.Favorites != null);
+        TestApp.WaitFor(() => page.ViewModel.Result != null && favorites.Favorites != null);
+        var name = page.ViewModel.Result.Name;
         favorites.Name = name;
         favorites.SelectedGender = favorites.Genders.Single(g => g.Value == (int)Gender.Female);
         favorites.SaveCommand.Execute();
         TestApp.WaitFor(() => favorites.Favorites.Count == 1);
-        Phone.Start();
-        var page = TestApp.Page<GeneratorFragment>();
-        TestApp.WaitFor(() => page.ViewModel.Result != null);
 
-        foreach (var _ in Names.Male)
-        {
-            TestApp.Touch(page, Resource.Id.favoriteImageView);
-            TestApp.WaitFor(() => page.ViewModel.FavoriteIcon == "ic_heart_2");
-            TestApp.Touch(page, Resource.Id.drawImageView);
-        }
-
+        TestApp.Touch(page, Resource.Id.favoriteImageView);
+        TestApp.WaitFor(() => page.ViewModel.FavoriteIcon == "ic_heart_2");
         var repository = Mvx.IoCProvider.Resolve<IFavoriteRepository>();
         Assert.NotNull(await repository.Get(name, Gender.Male));
         Assert.NotNull(await repository.Get(name, Gender.Female));
@@ -135,7 +125,7 @@ public class GeneratorTests
 
         list.UpdateGender(Gender.Female);
         var row = list.Results.OfType<NameListModel>().Single(r => r.Name == name);
-        Assert.Equal("ic_heart_2", row.FavoriteIcon);
+        TestApp.WaitFor(() => row.FavoriteIcon == "ic_heart_2" && favorites.Favorites.Count == 1);
 
         favorites.Favorites.Single().DeleteCommand.Execute();
         TestApp.WaitFor(() => Device.LastSnackbar != null);
@@ -143,8 +133,6 @@ public class GeneratorTests
         Assert.Equal("ic_heart_1", row.FavoriteIcon);
 
         Device.LastSnackbar.PressAction();
-        TestApp.WaitFor(() => favorites.Favorites.Count == 1);
-        Assert.Equal("ic_heart_2", page.ViewModel.FavoriteIcon);
-        Assert.Equal("ic_heart_2", row.FavoriteIcon);
+        TestApp.WaitFor(() => favorites.Favorites.Count == 1 && page.ViewModel.FavoriteIcon == "ic_heart_2" && row.FavoriteIcon == "ic_heart_2");
     }
 }

@@ -65,12 +65,12 @@ public class ListTests
 
         row.FavoriteCommand.Execute();
         TestApp.WaitFor(() => row.FavoriteIcon == "ic_heart_2");
-        Assert.Equal([row.Name], favorites.Favorites.Select(f => f.Name));
+        TestApp.WaitFor(() => favorites.Favorites.Select(f => f.Name).SequenceEqual([row.Name]));
         TestApp.WaitFor(() => TestApp.Shown($"toast: {TestApp.Text(LanguageKey.ListFavoriteToastAdded)}"));
 
         row.FavoriteCommand.Execute();
         TestApp.WaitFor(() => row.FavoriteIcon == "ic_heart_1");
-        Assert.Empty(favorites.Favorites);
+        TestApp.WaitFor(() => favorites.Favorites.Count == 0);
         TestApp.WaitFor(() => TestApp.Shown($"toast: {TestApp.Text(LanguageKey.ListFavoriteToastRemoved)}"));
 
         row.CopyCommand.Execute();
