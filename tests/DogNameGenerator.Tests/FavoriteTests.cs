@@ -32,7 +32,7 @@ public class FavoriteTests
         return favorites;
     }
 
-    private static void Save(FavoriteViewModel favorites, string name, Gender gender)
+    internal static void Save(FavoriteViewModel favorites, string name, Gender gender)
     {
         favorites.Name = name;
         favorites.SelectedGender = favorites.Genders.Single(g => g.Value == (int)gender);

@@ -98,10 +98,7 @@ public class GeneratorTests
         var favorites = TestApp.Page<FavoriteFragment>().ViewModel;
         TestApp.WaitFor(() => page.ViewModel.Result != null && favorites.Favorites != null);
         var name = page.ViewModel.Result.Name;
-        favorites.Name = name;
-        favorites.SelectedGender = favorites.Genders.Single(g => g.Value == (int)Gender.Female);
-        favorites.SaveCommand.Execute();
-        TestApp.WaitFor(() => favorites.Favorites.Count == 1);
+        FavoriteTests.Save(favorites, name, Gender.Female);
 
         TestApp.Touch(page, Resource.Id.favoriteImageView);
         TestApp.WaitFor(() => page.ViewModel.FavoriteIcon == "ic_heart_2");
