@@ -1,4 +1,4 @@
-// Stand-in for the resource designer that a real .NET for Android build generates from 003_DogNameGeneratorDroid/Resources/.
+// Stand-in for the resource designer that a real .NET for Android build generates from DogNameGenerator.Droid/Resources/.
 namespace _Microsoft.Android.Resource.Designer;
 
 public class ResourceConstant
