@@ -16,25 +16,23 @@ public class AndroidHelper
     {
         // API 29 and later use BlendModeColorFilter, older versions use the PorterDuff overload,
         // and a null drawable is skipped.
-        if ((int)Build.VERSION.SdkInt >= 29)
+        if (Build.VERSION.SdkInt >= BuildVersionCodes.Q)
         {
-            drawable?.SetColorFilter(new BlendModeColorFilter(color, BlendMode.SrcAtop));
             drawable?.SetColorFilter(new BlendModeColorFilter(color, BlendMode.SrcAtop));
         }
         else
         {
-            drawable?.SetColorFilter(color, PorterDuff.Mode.SrcAtop);
             drawable?.SetColorFilter(color, PorterDuff.Mode.SrcAtop);
         }
     }
 
     public static AdSize GetAdSize(Context context)
     {
-        var windowIrsSize = context.Resources.DisplayMetrics.WidthPixels;
+        var widthPixels = context.Resources.DisplayMetrics.WidthPixels;
         var density = context.Resources.DisplayMetrics.Density;
         // Pixels divided by density gives the width in dp, and the cast truncates it: 1080 px at
         // density 2.75 is 392.7, so 392.
-        var adWidth = (int)(windowIrsSize / density);
+        var adWidth = (int)(widthPixels / density);
         return AdSize.GetCurrentOrientationAnchoredAdaptiveBannerAdSize(context, adWidth);
     }
 }

@@ -53,7 +53,7 @@ public class PopupService : IPopupService
                     builder.SetNegativeButton(secondButtonText.ToUpper(), (s, e) => secondButtonAction());
                 }
 
-                var alertDialog = ((AlertDialog.Builder)builder).Create();
+                var alertDialog = builder.Create();
                 alertDialog.SetOnShowListener(new OnShowListener(alertDialog, _logger));
                 alertDialog.Show();
             }
@@ -203,15 +203,15 @@ public class PopupService : IPopupService
             try
             {
                 var context = Microsoft.Maui.ApplicationModel.Platform.CurrentActivity;
-                var button1 = _alertDialog.GetButton((int)DialogButtonType.Positive);
-                var button2 = _alertDialog.GetButton((int)DialogButtonType.Negative);
+                var positiveButton = _alertDialog.GetButton((int)DialogButtonType.Positive);
+                var negativeButton = _alertDialog.GetButton((int)DialogButtonType.Negative);
 
                 var manager = (Android.Views.InputMethods.InputMethodManager)context.GetSystemService(Android.Content.Context.InputMethodService);
 
-                if (button1 != null)
-                    button1.SetTextColor(Android.Content.Res.ColorStateList.ValueOf(new Android.Graphics.Color(ContextCompat.GetColor(context, Resource.Color.tintColor2))));
-                if (button2 != null)
-                    button2.SetTextColor(Android.Content.Res.ColorStateList.ValueOf(new Android.Graphics.Color(ContextCompat.GetColor(context, Resource.Color.hintColor))));
+                if (positiveButton != null)
+                    positiveButton.SetTextColor(Android.Content.Res.ColorStateList.ValueOf(new Android.Graphics.Color(ContextCompat.GetColor(context, Resource.Color.tintColor2))));
+                if (negativeButton != null)
+                    negativeButton.SetTextColor(Android.Content.Res.ColorStateList.ValueOf(new Android.Graphics.Color(ContextCompat.GetColor(context, Resource.Color.hintColor))));
 
                 if (_editText != null)
                 {

@@ -32,7 +32,7 @@ public class UpdateActivity : BaseActivity<UpdateViewModel>, IOnSuccessListener,
 
         if (requestCode == 1155)
         {
-            Conitinue();
+            Continue();
         }
     }
 
@@ -55,7 +55,7 @@ public class UpdateActivity : BaseActivity<UpdateViewModel>, IOnSuccessListener,
         catch (System.Exception ex)
         {
             Log.Error(TAG, ex.Message);
-            Conitinue();
+            Continue();
         }
     }
 
@@ -81,9 +81,9 @@ public class UpdateActivity : BaseActivity<UpdateViewModel>, IOnSuccessListener,
         ViewModel.Continue();
     }
 
-    private void Conitinue()
+    private void Continue()
     {
-        ViewModel.logger.LogTrace($"{TAG}.{nameof(Conitinue)}");
+        ViewModel.logger.LogTrace($"{TAG}.{nameof(Continue)}");
 
         if (MainApplication.AppOpenAdManager!.FetchAdUpdateView(OnAdLoadedEvent, OnAdFailedToLoadEvent) == false)
         {
@@ -117,7 +117,7 @@ public class UpdateActivity : BaseActivity<UpdateViewModel>, IOnSuccessListener,
                 }
             }
 
-            Conitinue();
+            Continue();
         }
     }
 
@@ -126,6 +126,6 @@ public class UpdateActivity : BaseActivity<UpdateViewModel>, IOnSuccessListener,
         ViewModel.logger.LogTrace($"{TAG}.{nameof(OnFailure)}", [ex]);
         ViewModel.logger.LogError(ex, "");
 
-        Conitinue();
+        Continue();
     }
 }
