@@ -8,13 +8,11 @@ public class DataLoader
     {
         try
         {
-            var jsonData = string.Empty;
             var assembly = typeof(DataLoader).GetTypeInfo().Assembly;
-            using (var stream = new StreamReader(assembly.GetManifestResourceStream($"DogNameGenerator.DataAccess.Json.{filename}.json")))
+            using (var reader = new StreamReader(assembly.GetManifestResourceStream($"DogNameGenerator.DataAccess.Json.{filename}.json")))
             {
-                jsonData = stream.ReadToEnd();
+                return reader.ReadToEnd();
             }
-            return jsonData;
         }
         catch { return string.Empty; }
     }

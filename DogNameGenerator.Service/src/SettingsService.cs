@@ -25,7 +25,7 @@ namespace DogNameGenerator.Service
         private static readonly string SORT_TYPE = "3cebe16368ab";
         public static SortType SelectedSortType
         {
-            get => JsonConvert.DeserializeObject<SortType>(AppSettings.GetValueOrDefault(SORT_TYPE, defaultValue: 3.ToString()));
+            get => JsonConvert.DeserializeObject<SortType>(AppSettings.GetValueOrDefault(SORT_TYPE, defaultValue: JsonConvert.SerializeObject(SortType.CreatedDateDescending)));
             set => AppSettings.AddOrUpdateValue(SORT_TYPE, JsonConvert.SerializeObject(value));
         }
 

@@ -267,8 +267,7 @@ namespace DogNameGenerator.Core.ViewModels
         public IMvxAsyncCommand SaveCommand => _saveCommand ??= new MvxAsyncCommand(async () =>
         {
             logger.LogTrace(TAG + ".SaveCommand", null);
-            var isAdShown = TryShowAd();
-            if (!isAdShown)
+            if (!TryShowAd())
                 ProcessSaveCommand.Execute();
         });
         private IMvxAsyncCommand? _saveCommand;
@@ -280,10 +279,8 @@ namespace DogNameGenerator.Core.ViewModels
             {
                 if (FavoriteItemToEdit == null)
                 {
-                    var result = false;
                     var entity = new FavoriteEntity(new NameModel(Name, (Gender)SelectedGender.Value));
-                    result = await _favoriteRepository.Add(entity);
-                    if (result)
+                    if (await _favoriteRepository.Add(entity))
                     {
                         IsAddOrEditPanelVisible = false;
                         messenger.Publish(new AddFavoriteMessage(this, entity));

@@ -19,7 +19,7 @@ public class CustomToast
         }
         
         var layout = ((Activity)context).LayoutInflater.Inflate(Resource.Layout.activity_toast, (ViewGroup)((Activity)context).FindViewById(Resource.Id.toasty));
-        var text = (((Android.Widget.TextView?) layout.FindViewById(Resource.Id.text))!);
+        var text = (TextView)layout.FindViewById(Resource.Id.text)!;
         text.Text = message;
         
         Toast? toast = new Toast(context)

@@ -13,7 +13,6 @@ public class StringToIntValueConverter : MvxValueConverter<string, int>
             return 0;
         }
 
-        var identifier = Platform.CurrentActivity.Resources.GetIdentifier(value, "drawable", Platform.CurrentActivity.PackageName);
-        return identifier;
+        return Platform.CurrentActivity.Resources.GetIdentifier(value, "drawable", Platform.CurrentActivity.PackageName);
     }
 }
